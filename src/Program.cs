@@ -37,7 +37,7 @@ namespace subCar
             }
             catch (EndOfStreamException)
             {
-                Console.WriteLine("Finito! " + conta + " occorrenze trovate e sostituite\n File dati.txt creato.");
+                Console.WriteLine("Finito! " + conta + " occorrenze trovate e sostituite\n File dati.xls creato.");
                 
             } finally {
                 // The streams are closed in finally so the output is flushed even after the
