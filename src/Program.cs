@@ -8,11 +8,12 @@ namespace subCar
         static void Main(string[] args)
         {
             FileStream fsIn = new FileStream("pippo.txt", FileMode.Open, FileAccess.Read);
-            FileStream fsOut = new FileStream("dati.xls", FileMode.Create, FileAccess.Write);
+            FileStream fsOut = null;
             int conta = 0;
 
             try
             {
+                fsOut = new FileStream("dati.xls", FileMode.Create, FileAccess.Write);
                 Console.WriteLine("File Aperto");
                 BinaryReader br = new BinaryReader(fsIn);
                 BinaryWriter bw = new BinaryWriter(fsOut);
@@ -43,7 +44,7 @@ namespace subCar
                 // The streams are closed in finally so the output is flushed even after the
                 // exception.
                 fsIn.Close();
-                fsOut.Close();
+                fsOut?.Close();
             }
            
         }

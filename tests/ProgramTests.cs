@@ -7,10 +7,10 @@ namespace subCar.Tests
 {
     public class ProgramTests
     {
-        // Runs the program's Main in a fresh folder holding pippo.txt; returns what it printed and dati.xls.
-        static (string, byte[]) Run(string input)
+        // Runs the program's Main in a folder (a fresh one by default) holding pippo.txt; returns what it printed and dati.xls.
+        static (string, byte[]) Run(string input, string dir = null)
         {
-            string dir = Directory.CreateTempSubdirectory().FullName;
+            dir ??= Directory.CreateTempSubdirectory().FullName;
             File.WriteAllText(Path.Combine(dir, "pippo.txt"), input);
             TextWriter oldOut = Console.Out;
             StringWriter sw = new StringWriter();
@@ -43,6 +43,16 @@ namespace subCar.Tests
             var (output, bytes) = Run("");
             Assert.Empty(bytes);
             Assert.Contains("Finito! 0 occorrenze", output);
+        }
+
+        [Fact]
+        public void InputIsClosedWhenOutputCannotBeCreated()
+        {
+            string dir = Directory.CreateTempSubdirectory().FullName;
+            Directory.CreateDirectory(Path.Combine(dir, "dati.xls"));
+            Assert.ThrowsAny<Exception>(() => Run("", dir));
+            // Only a closed input can be opened without sharing.
+            File.Open(Path.Combine(dir, "pippo.txt"), FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
         }
     }
 }
